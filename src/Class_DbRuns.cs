@@ -106,7 +106,7 @@ namespace Energe_Demand_PC_Software
         /// </summary>
         /// <param name="sqlstr"></param>
         /// <returns></returns>
-        public DataTable Db_data_Reader(String sqlstr)
+        public DataTable Db_data_Reader(String sqlstr, params SQLiteParameter[] parameters)
         {
             DataTable dataTable = new DataTable();
             try
@@ -114,6 +114,7 @@ namespace Energe_Demand_PC_Software
                 cnn.Open();//打开连接
                 SQLiteCommand mycommand = new SQLiteCommand(cnn);
                 mycommand.CommandText = sqlstr;
+                mycommand.Parameters.AddRange(parameters);
                 SQLiteDataReader reader = mycommand.ExecuteReader();
                 // Load reads every row before the reader and connection are closed.
                 dataTable.Load(reader);
@@ -134,7 +135,7 @@ namespace Energe_Demand_PC_Software
         /// </summary>
         /// <param name="sqlstr"></param>
         /// <returns></returns>
-        public bool Db_data_Query(String sqlstr)
+        public bool Db_data_Query(String sqlstr, params SQLiteParameter[] parameters)
         {
             // Returns true whenever the statement runs, even if it changes no rows, and false on
             // any exception.
@@ -143,6 +144,7 @@ namespace Energe_Demand_PC_Software
                 cnn.Open();//打开连接
                 SQLiteCommand mycommand = new SQLiteCommand(cnn);
                 mycommand.CommandText = sqlstr;
+                mycommand.Parameters.AddRange(parameters);
                 mycommand.ExecuteNonQuery();
                 cnn.Close();
                 return true;

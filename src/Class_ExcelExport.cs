@@ -14,8 +14,7 @@ namespace Energe_Demand_PC_Software
     {
         /// <summary>
         /// Writes the table to a new visible Excel workbook: row 1 holds the column names and data
-        /// starts on row 2. The last DataTable row is never written, so a table with zero or one
-        /// rows gives only the header.
+        /// starts on row 2, and every DataTable row is written.
         /// </summary>
         public void SendDataToExcel(System.Data.DataTable dgv, string sheetName)
         {
@@ -36,7 +35,7 @@ namespace Energe_Demand_PC_Software
                 }
             
             //填充表格内容
-            for (int i = 0; i < dgv.Rows.Count - 1; i++)
+            for (int i = 0; i < dgv.Rows.Count; i++)
             {
                 columnIndex = 0;
                 for (int j = 0; j < dgv.Columns.Count; j++)

@@ -26,9 +26,7 @@ namespace Energe_Demand_PC_Software
 
         /// <summary>
         /// Loads the file, removes every "data" child and saves it back to the same path, keeping
-        /// the root. Elements() is lazy, so the loop removes nodes from the sequence it is reading,
-        /// and XElement.Remove can stop that loop early. Calling ToList() first would make sure
-        /// every node is removed.
+        /// the root. The loop runs over a copy, since Elements() is lazy and Remove would stop it early.
         /// </summary>
         public static void delete_day(string url)
         {
@@ -36,7 +34,7 @@ namespace Energe_Demand_PC_Software
             var person = from el in xmlPowerDay.Elements("data") select el;
             if (person.Count() > 0)
             {
-                foreach (XElement el in person)
+                foreach (XElement el in person.ToList())
                 {
                     el.Remove();
                 }
@@ -100,6 +98,7 @@ namespace Energe_Demand_PC_Software
             var person =  from el in xmlPowerDay.Elements("data")
                          where (string)el.Element("date") == time
                          select el;
+            person1 = person;
 
             foreach (XElement el in person)
             {
@@ -113,12 +112,12 @@ namespace Energe_Demand_PC_Software
          *******************************/
         public static void EditPerson(string date, string watt, string unit)
         {
-            // Every "data" node is replaced with the same date, watt and unit. Replacing nodes
-            // inside a lazy Elements() loop can also stop the loop after the first node.
+            // Every "data" node is replaced with the same date, watt and unit. The loop runs over a
+            // copy, since replacing nodes inside a lazy Elements() loop would stop it early.
             var person = from el in xmlPowerDay.Elements("data")
                          select el;
 
-            foreach (XElement el in person)
+            foreach (XElement el in person.ToList())
             {
                 el.ReplaceWith(new XElement("data",
                               new XElement("date", date),
@@ -133,12 +132,12 @@ namespace Energe_Demand_PC_Software
          *******************************/
         public static void DelPerson(string name)
         {
-            // Only looks for "date" elements directly under the root, and the name argument is not
-            // used.
-            var person = from el in xmlPowerDay.Elements("date")
+            // Deletes the "data" nodes whose watt equals name, the key SearchPerson(name) matches.
+            var person = from el in xmlPowerDay.Elements("data")
+                         where (string)el.Element("watt") == name
                          select el;
 
-            foreach (XElement el in person)
+            foreach (XElement el in person.ToList())
             {
                 el.Remove();
             }

@@ -25,9 +25,7 @@ namespace Energe_Demand_PC_Software
             xmlString.Append(string.Format("<date>{0}</date>", System.DateTime.Now.Date.ToString("d")));
             // The parts are not zero-padded, e.g. 9:05:03 is sent as "9:5:3".
             xmlString.Append(string.Format("<time>{0}:{1}:{2}</time>", System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second));
-            // A custom "c" format on an int is taken as a literal character, so this always writes
-            // "c", not the day number.
-            xmlString.Append(string.Format("<day>{0}</day>", System.DateTime.Now.Day.ToString("c")));
+            xmlString.Append(string.Format("<day>{0}</day>", System.DateTime.Now.Day.ToString()));
 
             //---自定義------
             xmlString.Append(string.Format("<P_type>{0}</P_type>", Ptype));

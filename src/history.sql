@@ -1,0 +1,2 @@
+CREATE TABLE history1 (dt_date TEXT PRIMARY KEY, int_year INTEGER, int_month INTEGER, int_week INTEGER, int_day INTEGER, ch1 REAL, ch2 REAL, ch3 REAL, ch4 REAL, ch5 REAL, ch6 REAL, ch7 REAL, ch8 REAL, ch9 REAL, ch10 REAL);
+CREATE TABLE history2 (tmpr TEXT, dt_date TEXT PRIMARY KEY, int_year INTEGER, int_month INTEGER, int_week INTEGER, int_day INTEGER, int_hour INTEGER, ch1 REAL, ch2 REAL, ch3 REAL, ch4 REAL, ch5 REAL, ch6 REAL, ch7 REAL, ch8 REAL, ch9 REAL, ch10 REAL);
