@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using System.Windows.Forms.DataVisualization.Charting;
 using Energe_Demand_PC_Software;
 using Xunit;
@@ -45,6 +45,7 @@ namespace Tests
             var series = history.chart.Series;
             Assert.Equal(tableIndex == 0 ? 10 : 11, series.Count);
             Assert.Equal(chartType, series["ch1"].ChartType);
+            Assert.Equal(kind >= 2, series["ch1"].Label == "#PERCENT{P1}");
             Assert.Equal(dates, series["ch10"].Points.Select(p => p.AxisLabel));
             double first = tableIndex == 0 ? 8 : 8.5;
             Assert.Equal(new[] { first + 9, first + 10 }, series["ch10"].Points.Select(p => p.YValues[0]));
@@ -68,13 +69,13 @@ namespace Tests
         [Fact]
         public void QueryWaitsForAStoreInProgress()
         {
-            Task query;
+            var query = new Thread(history.Query);
             lock (Class_lock.lockObject)
             {
-                query = Task.Run(() => history.Query());
-                Assert.False(query.Wait(300));
+                query.Start();
+                Assert.False(query.Join(300));
             }
-            Assert.True(query.Wait(10000));
+            Assert.True(query.Join(10000));
             Assert.Equal(2, history.table.Rows.Count);
         }
 
