@@ -64,8 +64,10 @@ namespace Form_DatePicker
         }
 
         /// <summary>
-        /// dt_date from the from-day up to, not including, the day after the to-day.
+        /// dt_date from the from-day up to, not including, the day after the to-day: InRange with the values of Range().
         /// </summary>
+        private const string InRange = " WHERE dt_date >= @from AND dt_date < @to";
+
         private SQLiteParameter[] Range()
         {
             return new SQLiteParameter[] {
@@ -76,7 +78,7 @@ namespace Form_DatePicker
         internal void Query()
         {
             Class_lock.reciveFlag();
-            table = db.Db_data_Reader("SELECT * FROM " + TableName + " WHERE dt_date >= @from AND dt_date < @to ORDER BY dt_date", Range());
+            table = db.Db_data_Reader("SELECT * FROM " + TableName + InRange + " ORDER BY dt_date", Range());
             grid.DataSource = table;
             DrawChart();
         }
@@ -84,7 +86,7 @@ namespace Form_DatePicker
         internal void Delete()
         {
             Class_lock.reciveFlag();
-            bool done = db.Db_data_Query("DELETE FROM " + TableName + " WHERE dt_date >= @from AND dt_date < @to", Range());
+            bool done = db.Db_data_Query("DELETE FROM " + TableName + InRange, Range());
             Query();
             lblStatus.Text = done ? "Deleted" : "Delete failed";
         }
@@ -112,7 +114,7 @@ namespace Form_DatePicker
                         break;
                 }
             }
-            if (TableName == "history2")
+            if (!chartc.kwlabel)
             {
                 double[] tmpr = Column("tmpr", 10);
                 chartc.AddChartLine(ref chart, 0, 0, "tmpr", ref x, ref tmpr, false);
