@@ -44,6 +44,7 @@ namespace Energe_Demand_PC_Software
             try
             {
                 ClearChart(ref cht);
+                cht.Titles.Add(new Title(strChartTitle));
                 //settup chart 设置图标的主题颜色和arae
                 cht.BackColor = Color.FromArgb(211, 223, 240);
                 cht.BackGradientStyle = GradientStyle.TopBottom;

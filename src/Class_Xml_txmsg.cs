@@ -22,10 +22,11 @@ namespace Energe_Demand_PC_Software
             xmlString.Append(string.Format("<src>{0}</src>", wizard_num));
             xmlString.Append(string.Format("<uid>{0}</uid>", "161A582015AA09B"));
             // 組合統計時間
-            xmlString.Append(string.Format("<date>{0}</date>", System.DateTime.Now.Date.ToString("d")));
+            System.DateTime now = System.DateTime.Now;
+            xmlString.Append(string.Format("<date>{0}</date>", now.Date.ToString("d")));
             // The parts are not zero-padded, e.g. 9:05:03 is sent as "9:5:3".
-            xmlString.Append(string.Format("<time>{0}:{1}:{2}</time>", System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second));
-            xmlString.Append(string.Format("<day>{0}</day>", System.DateTime.Now.Day.ToString()));
+            xmlString.Append(string.Format("<time>{0}:{1}:{2}</time>", now.Hour, now.Minute, now.Second));
+            xmlString.Append(string.Format("<day>{0}</day>", now.Day.ToString()));
 
             //---自定義------
             xmlString.Append(string.Format("<P_type>{0}</P_type>", Ptype));

@@ -1,7 +1,8 @@
 // Plain stand-in for the chart library (System.Windows.Forms.DataVisualization.Charting), with
 // only the types and members that Class_Chart touches. It keeps what the code sets: areas by
-// name, legends, and series with their type, axis type and bound points. Chart.OnPaint draws
-// each series' Y values as a plain polyline with the series' name, nothing more.
+// name, titles, legends, and series with their type, axis type and bound points. Chart.OnPaint
+// draws the titles' text at the top and each series' Y values as a plain polyline with the
+// series' name, nothing more.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -44,6 +45,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            foreach (Title title in Titles)
+                e.Graphics.DrawString(title.Text, Font, Brushes.Black, 10, 5);
             var values = Series.SelectMany(s => s.Points).Select(p => p.YValues[0]).ToList();
             if (values.Count == 0)
                 return;
@@ -65,7 +68,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
     }
 
     public class BorderSkin { public BorderSkinStyle SkinStyle { get; set; } }
-    public class Title { public string Text { get; set; } }
+    public class Title
+    {
+        public Title(string text) { Text = text; }
+        public string Text { get; set; }
+    }
 
     public class ChartArea
     {
