@@ -35,7 +35,7 @@ namespace Energe_Demand_PC_Software
         /// Holds the last stored MS06 timestamp key (12 characters) in a static field shared by all
         /// instances. A repeat of it is skipped, which drops resent duplicates.
         /// </summary>
-        static string overtapping = "";
+        static string lastStoredKey = "";
 
         /***
          * 說明：檢查來源電錶代號、電錶編碼。若屬本系統即時力則存檔
@@ -44,7 +44,7 @@ namespace Energe_Demand_PC_Software
          * ****/
         public byte dataReceived(ref bool wizardconnt, string str,ref bool nonedone)//str代表傳入信為文字列格式(網路)
         {
-            bool isNewData = false;//重複資料時為true
+            bool isRepeat = false;//重複資料時為true
             //---------------------------------------------------------------S
             if (str.Length >= 7 && str.Substring(0, 3) == (str.Count() + 4).ToString("000"))//000：電文一定有三個字元
             {
@@ -142,12 +142,12 @@ namespace Energe_Demand_PC_Software
                     {
                         return (0);
                     }
-                    if (str.Substring(10, 12) == overtapping)////當重複時就不儲存
+                    if (str.Substring(10, 12) == lastStoredKey)////當重複時就不儲存
                     {
-                        isNewData = true;
+                        isRepeat = true;
                     }
 
-                    if (isNewData == false)
+                    if (isRepeat == false)
                     {
                         //-------------儲存功率用電（機房）檔案--------------------------
                         string dtetime = str.Substring(10, 4) + "-" + str.Substring(14, 2) + "-" + str.Substring(16, 2) + " " + str.Substring(18, 2) + ":" + str.Substring(20, 2);
@@ -211,7 +211,7 @@ namespace Energe_Demand_PC_Software
                                 
                                 // The key is remembered only after a successful insert, so a
                                 // failed write can be stored again when it is resent.
-                                overtapping = str.Substring(10, 12);
+                                lastStoredKey = str.Substring(10, 12);
                                 
                                 //--最終讀取
                                 CommitTran(cnn);
