@@ -7,7 +7,7 @@ namespace Energe_Demand_PC_Software
         /// <summary>
         /// float to byte
         /// </summary>
-        float f = (float)3.54;
+        float f = 3.54f;
         /// <summary>
         /// FloatToByte and ByteToFloat share these fields. Bytes follow the machine's byte order.
         /// </summary>
@@ -26,14 +26,14 @@ namespace Energe_Demand_PC_Software
             // Turns two uppercase hex digits into one byte: 'A'-'F' minus 55 gives 10-15, '0'-'9'
             // minus 48 gives 0-9. For example, '3','F' gives 0x3F.
             if (highbyte >= 'A')
-                highbyte = (byte)(highbyte - (byte)55);
+                highbyte = (byte)(highbyte - 55);
             else
-                highbyte = (byte)(highbyte - (byte)48);
+                highbyte = (byte)(highbyte - 48);
 
             if (lowbyte >= 'A')
-                lowbyte = (byte)(lowbyte - (byte)55);
+                lowbyte = (byte)(lowbyte - 55);
             else
-                lowbyte = (byte)(lowbyte - (byte)48);
+                lowbyte = (byte)(lowbyte - 48);
             highbyte <<= 4;
             highbyte |= lowbyte;
             return highbyte;
@@ -44,9 +44,9 @@ namespace Energe_Demand_PC_Software
             // Returns the high nibble as an uppercase hex digit, e.g. 0x3F gives '3'.
             chsbyte >>= 4;
             if (chsbyte >= 10)
-                chsbyte = (byte)(chsbyte + (byte)55);
+                chsbyte = (byte)(chsbyte + 55);
             else
-                chsbyte = (byte)(chsbyte + (byte)48);
+                chsbyte = (byte)(chsbyte + 48);
             return chsbyte;
         }
 
@@ -55,9 +55,9 @@ namespace Energe_Demand_PC_Software
             // Returns the low nibble as an uppercase hex digit, e.g. 0x3F gives 'F'.
             chsbyte &= 0xF;
             if (chsbyte >= 10)
-                chsbyte = (byte)(chsbyte + (byte)55);
+                chsbyte = (byte)(chsbyte + 55);
             else
-                chsbyte = (byte)(chsbyte + (byte)48);
+                chsbyte = (byte)(chsbyte + 48);
             return chsbyte;
         }
     }
