@@ -34,7 +34,7 @@ namespace Energe_Demand_PC_Software
         private String MakeAreaName(Byte bteAreaNo)
         {
             // Area names are "ca" plus the number, e.g. 2 gives "ca2". Series, legends and
-            // AddChartPie all look areas up by this name, so they must change together.
+            // AddChartPie all look areas up by this name.
             return "ca" + bteAreaNo;
         }
            
@@ -127,7 +127,7 @@ namespace Energe_Demand_PC_Software
             return "lg" + bteAreaNo;
         }
         //生成Legend
-        public void MakeLegend(ref Chart cht, String strLegnedTitle, String strDockDirection, Byte bteAreaNo)
+        public void MakeLegend(ref Chart cht, String strLegendTitle, String strDockDirection, Byte bteAreaNo)
         {
             try
             {
@@ -310,7 +310,7 @@ namespace Energe_Demand_PC_Software
                 ser = null;
 
                 //chart area 3d style
-                cht.ChartAreas["ca" + bteAreaNo].Area3DStyle.Enable3D = true;
+                cht.ChartAreas[MakeAreaName(bteAreaNo)].Area3DStyle.Enable3D = true;
             }
             catch { }
         }
