@@ -17,7 +17,7 @@ namespace Energe_Demand_PC_Software
          * (新增)
          * 說明：利用LINQ（創建xml文件時，創建的頭文件）
          *******************************/
-        public static void CreativeXE()
+        public static void CreateXE()
         {
             // Replaces the shared document with an empty "datats" root. Any unsaved nodes are
             // discarded.

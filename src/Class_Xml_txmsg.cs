@@ -11,7 +11,7 @@ namespace Energe_Demand_PC_Software
     {
         #region //--基本設定
         //---------回復訊息-----XML添加了appcmd三個字串
-        private string SendxmlBiuldIn(string Ptype, string ch_length, string data)
+        private string SendxmlBuildIn(string Ptype, string ch_length, string data)
         {
             string wizard_num = "CC128-v1.29";
 
@@ -45,11 +45,11 @@ namespace Energe_Demand_PC_Software
             string data = string.Format("<data><key>{0}</key><val>{1}</val></data>", str1, str2);
             switch (indx)
             {
-                case 1: Sendstr = SendxmlBiuldIn("setdata", "1", data);
+                case 1: Sendstr = SendxmlBuildIn("setdata", "1", data);
                     break;
-                case 2: Sendstr = SendxmlBiuldIn("setdata_w", "1", data);
+                case 2: Sendstr = SendxmlBuildIn("setdata_w", "1", data);
                     break;
-                case 3: Sendstr = SendxmlBiuldIn("hour", "1", data);
+                case 3: Sendstr = SendxmlBuildIn("hour", "1", data);
                     break;
             }
             return Sendstr;

@@ -162,7 +162,7 @@ namespace Form_computer_rp
             }
             else
             {
-                Class_XmlToLinq.CreativeXE();
+                Class_XmlToLinq.CreateXE();
                 Class_XmlToLinq.SaveXml_RP(url_realxml);
             }
             ShowReport(Class_XmlToLinq.xmlPowerDay.Elements("data"));
