@@ -95,14 +95,9 @@ namespace Energe_Demand_PC_Software
 
         public static void SearchPerson1(string time)
         {
-            var person =  from el in xmlPowerDay.Elements("data")
+            person1 = from el in xmlPowerDay.Elements("data")
                          where (string)el.Element("date") == time
                          select el;
-            person1 = person;
-
-            foreach (XElement el in person)
-            {
-            }
         }
 
         public static XElement xmlPowerDay;
